@@ -75,7 +75,7 @@ public class MainIngredientsHandler : MonoBehaviour
         {
             for (int i = 0; i < ingredientsPlacement.Length; i++)
             {
-                if ((ingredientsPlacement[i].activeInHierarchy) && ingredientsPlacement[i].GetComponent<CookingWareHandler>().isCookingWareEmpty)
+                if ((ingredientsPlacement[i].activeInHierarchy) && ingredientsPlacement[i].GetComponent<CookingWareHandler_1>().isCookingWareEmpty)
                 {
                     deliveryPlacementID = i;
                     break;
@@ -109,7 +109,7 @@ public class MainIngredientsHandler : MonoBehaviour
         if (factoryID == 1 || factoryID == 2)
         {
             // Records which ingredient the plate now holds.
-            ingredientGameObject.transform.parent.GetComponent<PlateHandler>().deliveryItemsContent.Add(factoryID);
+            ingredientGameObject.transform.parent.GetComponent<PlateHandler_1>().deliveryItemsContent.Add(factoryID);
             if(factoryID == 1)
             {
                 ingredientGameObject.transform.localPosition = new Vector3(ingredientGameObject.transform.localPosition.x, ingredientGameObject.transform.localPosition.y+0.1f, ingredientGameObject.transform.localPosition.z+0.1f);
@@ -124,7 +124,7 @@ public class MainIngredientsHandler : MonoBehaviour
         else
         {
             // Marks the pot as filled so the next tap picks a different pot.
-            ingredientsPlacement[deliveryPlacementID].GetComponent<CookingWareHandler>().isCookingWareEmpty = false;
+            ingredientsPlacement[deliveryPlacementID].GetComponent<CookingWareHandler_1>().isCookingWareEmpty = false;
             if (factoryID == 3)
             {
                 ingredientGameObject.transform.localPosition = new Vector3(ingredientGameObject.transform.localPosition.x+0.06f, ingredientGameObject.transform.localPosition.y - 0.08f, ingredientGameObject.transform.localPosition.z + 0.15f);

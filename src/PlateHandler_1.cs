@@ -302,7 +302,7 @@ public class PlateHandler_1 : MonoBehaviour
                             if (tutorialManager.GetComponent<TutorialControllerBake>().isTutorialActive) {
                                 int tutIndex = tutorialManager.GetComponent<TutorialControllerBake>().stepID;
                                 // Steps below 9 jump to 11, steps above 11 jump to 3, and 9 to 11
-                                // stay. For Bake, 11 replays that step and 3 finishes. For
+                                // stay. For Basic, 11 replays that step and 3 finishes. For
                                 // Dressing, 11 becomes 6 and anything else becomes 16.
                                 if (tutIndex < 9) {
                                     tutIndex = 11;
@@ -313,7 +313,7 @@ public class PlateHandler_1 : MonoBehaviour
 
                                 tutorialManager.GetComponent<TutorialControllerBake>().stepID = tutIndex;
 
-                                if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Bake) {
+                                if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Basic) {
 
                                     if (tutIndex == 11) {
                                         tutorialManager.GetComponent<TutorialControllerBake>().RunBasicTutorialWithStepID(tutIndex);
@@ -359,7 +359,7 @@ public class PlateHandler_1 : MonoBehaviour
                                     // becomes 5, then 8.
                                     tutIndex -= 5;
                                     tutorialManager.GetComponent<TutorialControllerBake>().stepID = tutIndex;
-                                    if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Bake) {
+                                    if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Basic) {
                                         tutorialManager.GetComponent<TutorialControllerBake>().PropogateToNextStep();
                                         tutorialManager.GetComponent<TutorialControllerBake>().FinishTutorialSteps();
                                     } else if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Dressing) {
