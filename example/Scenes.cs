@@ -202,7 +202,11 @@ public static class Scenes
 
 		GameObject[] ovens = new GameObject[2];
 		for (int i = 0; i < ovens.Length; i++) {
-			ovens [i] = Touchable ("Oven" + (i + 1), null, OvenPosition (i).x, OvenPosition (i).y, "oven");
+			// No collider: no script taps an oven, and a box there would catch the taps meant for
+			// the plate cooking in it (the plate takes the oven's depth when it snaps in).
+			ovens [i] = Make ("Oven" + (i + 1));
+			ovens [i].tag = "oven";
+			ovens [i].transform.position = OvenPosition (i);
 			ovens [i].AddComponent<CookingWareHandler_1> ();
 			ovens [i].AddComponent<AudioSource> ();
 		}
