@@ -16,23 +16,6 @@ public class KitchenTests : GameTest
 		UnityHost.Frame ();
 	}
 
-	static void TapSource (int id)
-	{
-		Vector3 p = Scenes.SourcePosition (id);
-		UnityHost.Tap (p.x, p.y);
-	}
-
-	static void Drag (GameObject plate, Vector3 to)
-	{
-		Vector3 from = plate.transform.position;
-		UnityHost.FingerDown (from.x, from.y);
-		UnityHost.Frame ();
-		UnityHost.FingerMove (to.x, to.y);
-		UnityHost.Frame ();
-		UnityHost.FingerUp ();
-		UnityHost.Frame ();
-	}
-
 	static GameObject Plate (string name)
 	{
 		return GameObject.Find ("KitchenWare").transform.Find (name).gameObject;

@@ -34,23 +34,6 @@ public class KitchenTutorialTests : GameTest
 		return PlayerPrefs.GetInt (SharedPreferences.tutorialCompleted [Restaurant, type]) == 1;
 	}
 
-	static void TapSource (int id)
-	{
-		Vector3 p = Scenes.SourcePosition (id);
-		UnityHost.Tap (p.x, p.y);
-	}
-
-	static void Drag (GameObject plate, Vector3 to)
-	{
-		Vector3 from = plate.transform.position;
-		UnityHost.FingerDown (from.x, from.y);
-		UnityHost.Frame ();
-		UnityHost.FingerMove (to.x, to.y);
-		UnityHost.Frame ();
-		UnityHost.FingerUp ();
-		UnityHost.Frame ();
-	}
-
 	[Fact]
 	public void TheBasicTutorialRunsInLevelZeroUntilFinished ()
 	{

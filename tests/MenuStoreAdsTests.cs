@@ -8,28 +8,11 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu scene, whose controller object holds the menu, store and ad scripts, and the
-/// log lines that the game and the SDK stand-ins print.</summary>
-public abstract class MenuSceneTest : GameTest, IDisposable
+/// <summary>The menu scene, whose controller object holds the menu, store and ad scripts.</summary>
+public abstract class MenuSceneTest : GameTest
 {
 	protected const string AdsAsked = "-->>AD MANAGER SHOW ADs CALLED<<--";
-	protected readonly List<string> logs = new List<string> ();
 	protected GameObject controller;
-
-	protected MenuSceneTest ()
-	{
-		Application.logMessageReceived += Keep;
-	}
-
-	public void Dispose ()
-	{
-		Application.logMessageReceived -= Keep;
-	}
-
-	void Keep (string condition, string stackTrace, LogType type)
-	{
-		logs.Add (condition);
-	}
 
 	/// <summary>Loads GameStartLayer and runs its first frame (Start).</summary>
 	protected void LoadMenu ()

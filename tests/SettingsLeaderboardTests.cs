@@ -4,25 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class SettingsLeaderboardTests : GameTest, IDisposable
+public class SettingsLeaderboardTests : GameTest
 {
-	readonly List<string> logs = new List<string> ();
-
-	public SettingsLeaderboardTests ()
-	{
-		Application.logMessageReceived += Keep;
-	}
-
-	public void Dispose ()
-	{
-		Application.logMessageReceived -= Keep;
-	}
-
-	void Keep (string condition, string stackTrace, LogType type)
-	{
-		logs.Add (condition);
-	}
-
 	[Fact]
 	public void SlidersStartFromTheSavedVolumesOrFull ()
 	{
