@@ -65,7 +65,6 @@ namespace UnityEngine
 			List<T> found = new List<T> ();
 			foreach (GameObject go in UnityHost.SceneObjects ()) {
 				if (!go.activeInHierarchy) continue;
-				if (go is T self) found.Add (self);
 				found.AddRange (go.GetComponents<T> ());
 			}
 			return found.ToArray ();
@@ -79,8 +78,6 @@ namespace UnityEngine
 		internal bool activeSelfValue = true;
 		public string tag = "Untagged";
 		public readonly Transform transform;
-
-		public GameObject () : this ("New Game Object") { }
 
 		public GameObject (string name)
 		{
