@@ -1,6 +1,6 @@
 // Stand-in for the Leadbolt AppTracker ad SDK (Android): caching a placement makes it ready and
 // raises onModuleCachedEvent; loading (showing) a ready one raises onModuleLoadedEvent, logs,
-// uses it up and raises onModuleClosedEvent; loading one that is not ready raises onModuleFailedEvent.
+// uses it up and raises onModuleClosedEvent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,9 +13,9 @@ namespace AppTrackerUnitySDK
 
         public static event Action<string> onModuleLoadedEvent;
         public static event Action<string> onModuleClosedEvent;
-        public static event Action<string, string, bool> onModuleFailedEvent;
         public static event Action<string> onModuleCachedEvent;
-#pragma warning disable CS0067 // never raised here: no video is played to its end
+#pragma warning disable CS0067 // never raised here: no ad fails and no video is played to its end
+        public static event Action<string, string, bool> onModuleFailedEvent;
         public static event Action<bool> onMediaFinishedEvent;
 #pragma warning restore CS0067
 
@@ -36,11 +36,7 @@ namespace AppTrackerUnitySDK
 
         public static void loadModule(string placement)
         {
-            if (!cached.Remove(placement))
-            {
-                onModuleFailedEvent?.Invoke(placement, "no ad cached", false);
-                return;
-            }
+            cached.Remove(placement);
             onModuleLoadedEvent?.Invoke(placement);
             Debug.Log("AppTracker: " + placement + " ad shown");
             onModuleClosedEvent?.Invoke(placement);

@@ -35,6 +35,12 @@ public abstract class GameTest : IDisposable
 		return GameObject.Find (path).GetComponent<T> ();
 	}
 
+	/// <summary>A child of the scene's Canvas by path, inactive ones too.</summary>
+	protected static GameObject OnCanvas (string path)
+	{
+		return GameObject.Find ("Canvas").transform.Find (path).gameObject;
+	}
+
 	/// <summary>A finger tap on a kitchen ingredient source.</summary>
 	protected static void TapSource (int id)
 	{

@@ -31,11 +31,6 @@ public class KitchenUpgradesTests : GameTest
 		return Find<KitchenUpgradeController> ("KitchenUpgradeController");
 	}
 
-	static GameObject OnCanvas (string path)
-	{
-		return GameObject.Find ("Canvas").transform.Find (path).gameObject;
-	}
-
 	static string RowImage (int row)
 	{
 		return OnCanvas ("UpgradeKitchenPopup/Background/Upgrade-ScrollRect/Content").transform.GetChild (row - 1).GetComponent<Image> ().sprite.name;

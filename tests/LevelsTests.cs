@@ -12,11 +12,6 @@ public class LevelsTests : GameTest
 		return Find<LevelsController> ("LevelsController");
 	}
 
-	static GameObject OnCanvas (string path)
-	{
-		return GameObject.Find ("Canvas").transform.Find (path).gameObject;
-	}
-
 	static string LevelInfo ()
 	{
 		return OnCanvas ("StartLevel-Popup/Background/LevelInfo-Label").GetComponent<Text> ().text;

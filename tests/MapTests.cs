@@ -21,11 +21,6 @@ public class MapTests : GameTest
 		return OpenMap ();
 	}
 
-	static GameObject Popup (string name)
-	{
-		return GameObject.Find ("Canvas").transform.Find (name).gameObject;
-	}
-
 	static void TapBuilding (int i)
 	{
 		UnityHost.Tap (Scenes.BuildingX (i), Scenes.BuildingY);
@@ -43,7 +38,7 @@ public class MapTests : GameTest
 	{
 		PlayerPrefs.SetString (SharedPreferences.isRestaurant0Unlocked, "yes");
 		MapController map = OpenMap ();
-		GameObject reward = Popup ("DailyLoginRewardPopup");
+		GameObject reward = OnCanvas ("DailyLoginRewardPopup");
 		Assert.True (reward.activeSelf);
 		Assert.Equal ("Daily Reward Coins: 500", reward.transform.Find ("Background/Reward-Label").GetComponent<Text> ().text);
 		Assert.Equal (DateTime.Today, Convert.ToDateTime (PlayerPrefs.GetString (SharedPreferences.dailyLoginSavedDate)).Date);
@@ -54,10 +49,10 @@ public class MapTests : GameTest
 		Assert.Equal (500, PlayerPrefs.GetInt (SharedPreferences.coinsCount));
 		UnityHost.Run (0.5f);
 		TapBuilding (0);
-		Assert.False (Popup ("LockedRestaurantPopup").activeSelf);
+		Assert.False (OnCanvas ("LockedRestaurantPopup").activeSelf);
 		UnityHost.Run (0.5f);
 		TapBuilding (0);
-		Assert.True (Popup ("LockedRestaurantPopup").activeSelf);
+		Assert.True (OnCanvas ("LockedRestaurantPopup").activeSelf);
 
 		map.LockedRestaurantPopupUnlockClicked ();
 		UnityHost.Frame ();
@@ -66,7 +61,7 @@ public class MapTests : GameTest
 
 		// Back on the map the same day: no second reward.
 		OpenMap ();
-		Assert.False (Popup ("DailyLoginRewardPopup").activeSelf);
+		Assert.False (OnCanvas ("DailyLoginRewardPopup").activeSelf);
 		Assert.Equal (500, PlayerPrefs.GetInt (SharedPreferences.coinsCount));
 	}
 
@@ -80,7 +75,7 @@ public class MapTests : GameTest
 		PlayerPrefs.SetInt (SharedPreferences.dailyLoginDayNumber, savedDay);
 		PlayerPrefs.SetString (SharedPreferences.recievedDailyReward, "true");
 		MapController map = OpenMap ();
-		GameObject reward = Popup ("DailyLoginRewardPopup");
+		GameObject reward = OnCanvas ("DailyLoginRewardPopup");
 		Assert.Equal (day, PlayerPrefs.GetInt (SharedPreferences.dailyLoginDayNumber));
 		Assert.Equal (DateTime.Today, Convert.ToDateTime (PlayerPrefs.GetString (SharedPreferences.dailyLoginSavedDate)).Date);
 		Assert.Equal (label != null, reward.activeSelf);
@@ -108,7 +103,7 @@ public class MapTests : GameTest
 	{
 		PlayerPrefs.SetString (SharedPreferences.isRestaurant0Unlocked, "yes");
 		MapController map = OpenMapRewardTaken ();
-		GameObject popup = Popup ("LockedRestaurantPopup");
+		GameObject popup = OnCanvas ("LockedRestaurantPopup");
 		Image picture = popup.transform.GetChild (0).GetComponent<Image> ();
 		map.xpLabel.GetComponent<Text> ().text = "old";
 
@@ -162,7 +157,7 @@ public class MapTests : GameTest
 		TapBuilding (1);
 		map.LockedRestaurantPopupUnlockClicked ();
 		UnityHost.Frame ();
-		Assert.True (Popup ("LockedRestaurantPopup").activeSelf);
+		Assert.True (OnCanvas ("LockedRestaurantPopup").activeSelf);
 		Assert.Equal ("RestaurantsLayer", Application.loadedLevelName);
 		Assert.Equal ("no", PlayerPrefs.GetString (SharedPreferences.isRestaurant1Unlocked, "no"));
 		Assert.Equal (new[] { xp, coins, diamonds }, new[] { PlayerPrefs.GetInt (SharedPreferences.xpCount), PlayerPrefs.GetInt (SharedPreferences.coinsCount), PlayerPrefs.GetInt (SharedPreferences.diamondsCount) });
@@ -179,15 +174,15 @@ public class MapTests : GameTest
 		};
 		foreach (var p in popups) {
 			p.open ();
-			Assert.True (Popup (p.name).activeSelf);
+			Assert.True (OnCanvas (p.name).activeSelf);
 			TapBuilding (0);
-			Assert.False (Popup ("LockedRestaurantPopup").activeSelf);
+			Assert.False (OnCanvas ("LockedRestaurantPopup").activeSelf);
 			p.close ();
-			Assert.False (Popup (p.name).activeSelf);
+			Assert.False (OnCanvas (p.name).activeSelf);
 			UnityHost.Run (1f);
 		}
 		TapBuilding (0);
-		Assert.True (Popup ("LockedRestaurantPopup").activeSelf);
+		Assert.True (OnCanvas ("LockedRestaurantPopup").activeSelf);
 	}
 
 	[Fact]

@@ -32,11 +32,6 @@ public abstract class MenuSceneTest : GameTest
 		return logs.FindAll (l => l == line).Count;
 	}
 
-	protected static GameObject CanvasChild (string name)
-	{
-		return GameObject.Find ("Canvas").transform.Find (name).gameObject;
-	}
-
 	protected static int Coins { get { return PlayerPrefs.GetInt (SharedPreferences.coinsCount); } }
 	protected static int Diamonds { get { return PlayerPrefs.GetInt (SharedPreferences.diamondsCount); } }
 	protected static string RemoveAds { get { return PlayerPrefs.GetString (SharedPreferences.removeAds); } }
@@ -63,18 +58,18 @@ public class MenuTests : MenuSceneTest
 		LoadMenu ();
 		GameStartController menu = Controller<GameStartController> ();
 		menu.StoreButton ();
-		Assert.False (CanvasChild ("GameStartUI").activeSelf);
-		Assert.True (CanvasChild ("StorePopUp").activeSelf);
+		Assert.False (OnCanvas ("GameStartUI").activeSelf);
+		Assert.True (OnCanvas ("StorePopUp").activeSelf);
 		menu.StoreCloseButton ();
-		Assert.True (CanvasChild ("GameStartUI").activeSelf);
-		Assert.False (CanvasChild ("StorePopUp").activeSelf);
+		Assert.True (OnCanvas ("GameStartUI").activeSelf);
+		Assert.False (OnCanvas ("StorePopUp").activeSelf);
 
 		PlayerPrefs.SetString ("ShowStore", "YES");
 		LoadMenu ();
-		Assert.True (CanvasChild ("StorePopUp").activeSelf);
+		Assert.True (OnCanvas ("StorePopUp").activeSelf);
 		Assert.Equal ("NO", PlayerPrefs.GetString ("ShowStore"));
 		LoadMenu ();
-		Assert.False (CanvasChild ("StorePopUp").activeSelf);
+		Assert.False (OnCanvas ("StorePopUp").activeSelf);
 	}
 
 	[Theory]
@@ -83,7 +78,7 @@ public class MenuTests : MenuSceneTest
 	public void HeldEscapeOpensOneQuitPopupAndAsksForOneAd_UntilItIsAnswered (string answer, bool quits)
 	{
 		LoadMenu ();
-		GameObject quitPopUp = CanvasChild ("QuitPopUp");
+		GameObject quitPopUp = OnCanvas ("QuitPopUp");
 		UnityHost.HoldKey (KeyCode.Escape);
 		UnityHost.Run (0.1f);
 		Assert.True (quitPopUp.activeSelf);
