@@ -82,7 +82,9 @@ public static class Scenes
 		menu.quitPopUp = Make ("QuitPopUp", canvas.gameObject, false);
 		menu.ButtonPressed = new AudioClip ();
 		controller.AddComponent<AdManager> ();
-		controller.AddComponent<StoreController> ().canvas = canvas;
+		StoreController storeController = controller.AddComponent<StoreController> ();
+		storeController.canvas = canvas;
+		storeController.ButtonPressed = new AudioClip ();
 		controller.AddComponent<StoreHandler> ();
 	}
 
@@ -211,8 +213,8 @@ public static class Scenes
 			ovens [i].AddComponent<AudioSource> ();
 		}
 
-		// Plates 1_1 to 1_3 take source 1 (main dish), 2_1 to 2_3 source 2; pots 3_1 and 4_1 take
-		// sources 3 and 4. Plates wait hidden until a piece is placed on them.
+		// Plates 1_1 to 1_3 take source 1 (main dish), 2_1 to 2_3 source 2; pots 3_1 to 3_3 and
+		// 4_1 to 4_3 take sources 3 and 4. Plates wait hidden until a piece is placed on them.
 		GameObject kitchenWare = Make ("KitchenWare");
 		List<GameObject> plates = new List<GameObject> ();
 		for (int slot = 0; slot < 6; slot++) {
@@ -224,11 +226,12 @@ public static class Scenes
 			plate.AddComponent<IngredientsCookHandler_1> ().enabled = false;
 			plates.Add (plate);
 		}
-		GameObject[] pots = new GameObject[2];
-		for (int i = 0; i < pots.Length; i++) {
-			pots [i] = Touchable ((i + 3) + "_1", kitchenWare, 3 * i, -10, "pot");
-			pots [i].AddComponent<CookingWareHandler_1> ();
-			Make ("Pan", pots [i]);
+		List<GameObject> pots = new List<GameObject> ();
+		for (int slot = 0; slot < 6; slot++) {
+			GameObject pot = Touchable ((slot / 3 + 3) + "_" + (slot % 3 + 1), kitchenWare, 3 * slot, -10, "pot");
+			pot.AddComponent<CookingWareHandler_1> ();
+			Make ("Pan", pot);
+			pots.Add (pot);
 		}
 
 		GameObject holder = Make ("IngredientsHolder");
@@ -244,7 +247,7 @@ public static class Scenes
 			MainIngredientsHandler handler = source.AddComponent<MainIngredientsHandler> ();
 			handler.factoryID = id;
 			handler.ingredientsArray = prefabs;
-			handler.ingredientsPlacement = id == 1 ? plates.GetRange (0, 3).ToArray () : id == 2 ? plates.GetRange (3, 3).ToArray () : new[] { pots [id - 3] };
+			handler.ingredientsPlacement = (id <= 2 ? plates : pots).GetRange (id % 2 == 1 ? 0 : 3, 3).ToArray ();
 			handler.tutorialManager = tutorials;
 			handler.placementSfx = source.AddComponent<AudioSource> ();
 			touchables.Add (source);

@@ -84,9 +84,11 @@ public class MainGameController : MonoBehaviour {
 		}
 	}
 
-	// Reached by SendMessage when a tutorial finishes.
+	// Reached by SendMessage when a tutorial finishes. Only the bake tutorial's finish is reached,
+	// so the cook tutorial shown with it ends here too.
 	public void AllowCustomerCreation () {
 		canCreateCustomers = true;
+		GameObject.FindGameObjectWithTag ("tutorialManager").GetComponent<TutorialControllerCook> ().isTutorialActive = false;
 	}
 
 	// The kitchen upgrade tutorial opens the upgrade popup; its buttons wait while "kitchenUGTut"

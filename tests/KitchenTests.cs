@@ -78,6 +78,7 @@ public class KitchenTests : GameTest
 	public void SourcesFillFreePlatesAndEmptyPotsUpToTheirCap ()
 	{
 		PlayerPrefs.SetInt (SharedPreferences.mainIngredientsMaxCounts [Restaurant, 0], 2);
+		PlayerPrefs.SetInt (SharedPreferences.mainIngredientsMaxCounts [Restaurant, 2], 3);
 		OpenKitchen ();
 		TapSource (1);
 		TapSource (1);
@@ -92,11 +93,13 @@ public class KitchenTests : GameTest
 		Assert.Equal ("2_1-2_A(Clone)", Plate ("2_1").transform.GetChild (0).name);
 		Assert.False (Stock (2).CanCreate);
 
-		TapSource (3);
-		GameObject pot = Plate ("3_1");
-		Assert.Equal ("3_1-3_M(Clone)", pot.transform.GetChild (1).name);
-		Assert.False (pot.GetComponent<CookingWareHandler_1> ().isCookingWareEmpty);
-		Assert.Equal (1, Stock (3).CurrentCount);
+		for (int tap = 0; tap < 4; tap++) TapSource (3);
+		for (int i = 1; i <= 3; i++) {
+			GameObject pot = Plate ("3_" + i);
+			Assert.Equal ("3_" + i + "-3_M(Clone)", pot.transform.GetChild (1).name);
+			Assert.False (pot.GetComponent<CookingWareHandler_1> ().isCookingWareEmpty);
+		}
+		Assert.Equal (3, Stock (3).CurrentCount);
 	}
 
 	[Fact]

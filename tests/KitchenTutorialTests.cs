@@ -99,8 +99,10 @@ public class KitchenTutorialTests : GameTest
 	}
 
 	[Fact]
-	public void CookingAndTakingPlatesHomeLeadTheBakeTutorialToItsEnd ()
+	public void CookingAndTakingPlatesHomeLeadTheBakeTutorialToItsEnd_AndEndTheCookTutorialToo ()
 	{
+		for (int source = 0; source < 4; source++)
+			PlayerPrefs.SetInt (SharedPreferences.mainIngredientsMaxCounts [Restaurant, source], 3);
 		OpenLevel (0);
 		TapSource (1);
 		GameObject first = GameObject.Find ("KitchenWare/1_1");
@@ -128,6 +130,11 @@ public class KitchenTutorialTests : GameTest
 		Assert.True (Completed (0));
 		Assert.Equal (1f, Time.timeScale);
 		Assert.True (game.canCreateCustomers);
+
+		Assert.False (cook.isTutorialActive);
+		for (int round = 0; round < 2; round++)
+			for (int source = 1; source <= 4; source++) TapSource (source);
+		Assert.Equal (new[] { 3, 3, 2, 2 }, System.Array.ConvertAll (MainGameController.mainIngredientsInfo, info => info.CurrentCount));
 	}
 
 	[Fact]

@@ -144,6 +144,8 @@ public class StoreTests : MenuSceneTest
 		store.CallRestore ();
 		UnityHost.Run (0.1f);
 		Assert.Equal (2, Count ("Can not afford."));
+		Assert.Same (store.ButtonPressed, Controller<AudioSource> ().lastOneShot);
+		Assert.NotNull (store.ButtonPressed);
 		Assert.Contains ("Restore Ended.", logs);
 		Assert.True (SoomlaStore.TransactionsAlreadyRestored ());
 		Assert.Equal (0, Coins);
