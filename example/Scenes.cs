@@ -174,11 +174,12 @@ public static class Scenes
 	}
 
 	// Kitchen layout, in world units: sources on y = 0, plates and bowls on y = -5, pots on
-	// y = -10, ovens on y = -15; the bin and a customer's place to the right.
+	// y = -10, ovens on y = -15; the bin and the customers' place to the right.
 	public static Vector3 SourcePosition (int factoryID) { return new Vector3 (3 * (factoryID - 1), 0, 0); }
 	public static Vector3 PlatePosition (int slot) { return new Vector3 (3 * slot, -5, 0); }
 	public static Vector3 OvenPosition (int oven) { return new Vector3 (3 * oven, -15, 0); }
 	public static readonly Vector3 BinPosition = new Vector3 (20, -15, 0);
+	public static readonly Vector3 CustomerPosition = new Vector3 (20, -5, 0);
 
 	static void BuildRestaurant ()
 	{
@@ -188,7 +189,9 @@ public static class Scenes
 		Make ("GameWinPopUp", c, false);
 		GameObject gameController = Make ("GameController");
 		gameController.tag = "GameController";
-		gameController.AddComponent<MainGameController> ();
+		GameObject customerPlace = Make ("CustomerPlace");
+		customerPlace.transform.position = CustomerPosition;
+		gameController.AddComponent<MainGameController> ().customerPlace = customerPlace.transform;
 		PauseManager pause = Make ("PauseManager").AddComponent<PauseManager> ();
 		pause.coins = Child<Text> ("Coins-Text", c);
 		pause.diamonds = Child<Text> ("Diamonds-Text", c);
@@ -297,16 +300,5 @@ public static class Scenes
 		for (int i = 0; i < 10; i++) tutorial.UGs [i] = Make ("UG" + i, popup, false);
 		tutorial.UGBtn = popup.transform.Find ("UpgradeDescription-Background").GetChild (3).gameObject;
 		tutorial.specialUpgradeBtn = Make ("SpecialUpgrades-Button", popup);
-	}
-
-	/// <summary>A customer at (x, y) whose order is the given ingredient ids; customers come from outside the scripts.</summary>
-	public static GameObject Customer (float x, float y, params int[] order)
-	{
-		GameObject customer = Make ("Customer");
-		customer.tag = "customer";
-		customer.transform.position = new Vector3 (x, y, 0);
-		customer.AddComponent<ProductManager> ().ingredientsIDs = order;
-		customer.AddComponent<CustomerController> ();
-		return customer;
 	}
 }

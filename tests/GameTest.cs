@@ -41,6 +41,21 @@ public abstract class GameTest : IDisposable
 		return GameObject.Find ("Canvas").transform.Find (path).gameObject;
 	}
 
+	/// <summary>Level 0 of a restaurant, picked in level select and confirmed as the player does; its
+	/// tutorial is marked done so that it does not start.</summary>
+	protected static void OpenLevelZero (int restaurant)
+	{
+		PlayerPrefs.SetInt (SharedPreferences.tutorialCompleted [restaurant, 0], 1);
+		MapController.selectedRestaurant = restaurant;
+		Scenes.Start ("LevelsLayer");
+		UnityHost.Frame ();
+		LevelsController levels = Find<LevelsController> ("LevelsController");
+		levels.SelectedLevel (0);
+		levels.ConfirmStartButtonPressed ();
+		UnityHost.Frame ();
+		UnityHost.Frame ();
+	}
+
 	/// <summary>A finger tap on a kitchen ingredient source.</summary>
 	protected static void TapSource (int id)
 	{

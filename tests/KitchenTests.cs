@@ -1,19 +1,16 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Kitchen play with finger taps and drags: sources, plates, ovens, customers, the bin, lock covers.</summary>
+/// <summary>Kitchen play with finger taps and drags: sources, plates, ovens, customers, the bin, lock
+/// covers, and the level's round (customers, pay, the clock and its popups).</summary>
 public class KitchenTests : GameTest
 {
 	const int Restaurant = 1;
 
-	// As the map and level select leave it, in a level that starts no tutorial.
 	static void OpenKitchen ()
 	{
-		MapController.selectedRestaurant = Restaurant;
-		LevelsController.selectedLevel = 3;
-		LevelsController.isLevelSelectionScene = false;
-		Scenes.Start ("1-Bakery-Restaurant");
-		UnityHost.Frame ();
+		OpenLevelZero (Restaurant);
 	}
 
 	static GameObject Plate (string name)
@@ -40,18 +37,32 @@ public class KitchenTests : GameTest
 		return plate;
 	}
 
-	static readonly Vector3 CustomerSpot = new Vector3 (15, -5, 0);
+	static GameObject Customer ()
+	{
+		return GameObject.FindGameObjectWithTag ("customer");
+	}
+
+	// The plated dish the waiting customer ordered: 1 (source 1) or 2 (source 2).
+	static int Order ()
+	{
+		return Customer ().GetComponent<ProductManager> ().ingredientsIDs [0];
+	}
 
 	[Fact]
-	public void ACookedDishIsServedToTheCustomerWhoOrderedIt ()
+	public void ACustomerComesAndTheDishItOrderedIsCookedServedAndPaidThenTheNextComes ()
 	{
 		OpenKitchen ();
-		TapSource (1);
-		GameObject plate = Plate ("1_1");
+		GameObject customer = Customer ();
+		Assert.Equal (Scenes.CustomerPosition, customer.transform.position);
+		Assert.Single (customer.GetComponent<ProductManager> ().ingredientsIDs);
+		int order = Order ();
+		Assert.InRange (order, 1, 2);
+
+		TapSource (order);
+		GameObject plate = Plate (order + "_1");
 		Assert.True (plate.activeSelf);
 		GameObject raw = plate.transform.GetChild (0).gameObject;
-		Assert.Equal ("1_1-1_M(Clone)", raw.name);
-		Assert.Equal (1, Stock (1).CurrentCount);
+		Assert.Equal (1, Stock (order).CurrentCount);
 
 		Drag (plate, Scenes.OvenPosition (0));
 		Assert.True (Vector3.Distance (plate.transform.position, Scenes.OvenPosition (0)) < 0.5f);
@@ -61,17 +72,24 @@ public class KitchenTests : GameTest
 		UnityHost.Run (0.2f);
 		Assert.True (plate.GetComponent<PlateHandler_1> ().isMealCooked);
 		Assert.False (raw);
-		Assert.Equal ("1_1-1_M(Clone)", plate.transform.GetChild (0).name);
 
-		Scenes.Customer (CustomerSpot.x, CustomerSpot.y, 1);
-		Drag (plate, CustomerSpot);
+		Drag (plate, Scenes.CustomerPosition);
+		Assert.Equal (5, PlayerPrefs.GetInt (SharedPreferences.coinsCount));
+		Assert.Equal ("5", Find<Text> ("Canvas/Coins-Text").text);
+		Assert.Equal (1, PlayerPrefs.GetInt (SharedPreferences.xpCount));
+		Assert.Equal (1, PlayerPrefs.GetInt (SharedPreferences.individualRestaurantsXp [Restaurant]));
 		UnityHost.Frame ();
 		Assert.False (plate.activeSelf);
 		Assert.Equal (0, plate.transform.childCount);
-		Assert.Equal (Scenes.PlatePosition (0), plate.transform.position);
-		Assert.Equal (0, Stock (1).CurrentCount);
-		Assert.True (Stock (1).CanCreate);
+		Assert.Equal (Scenes.PlatePosition (3 * (order - 1)), plate.transform.position);
+		Assert.Equal (0, Stock (order).CurrentCount);
+		Assert.True (Stock (order).CanCreate);
 		Assert.True (OvenFree (0));
+		Assert.False (customer);
+
+		UnityHost.Frame ();
+		Assert.NotNull (Customer ());
+		Assert.Equal (5, PlayerPrefs.GetInt (SharedPreferences.coinsCount));
 	}
 
 	[Fact]
@@ -156,8 +174,7 @@ public class KitchenTests : GameTest
 		Assert.Equal (new Color (0.1f, 0.1f, 0.1f, 1), plate.transform.GetChild (0).GetComponent<Renderer> ().material.color);
 
 		Vector3 inOven = plate.transform.position;
-		Scenes.Customer (CustomerSpot.x, CustomerSpot.y, 1);
-		Drag (plate, CustomerSpot);
+		Drag (plate, Scenes.CustomerPosition);
 		UnityHost.Frame ();
 		Assert.Equal (inOven, plate.transform.position);
 
@@ -168,20 +185,23 @@ public class KitchenTests : GameTest
 	}
 
 	[Fact]
-	public void AWrongOrderSendsTheCookedPlateHomeWithItsDish ()
+	public void AWrongOrderSendsTheCookedPlateHomeWithItsDishAndTheCustomerWaits ()
 	{
 		OpenKitchen ();
-		GameObject plate = CookedPlate (1, 0);
+		GameObject customer = Customer ();
+		int wrong = 3 - Order ();
+		GameObject plate = CookedPlate (wrong, 0);
 		GameObject dish = plate.transform.GetChild (0).gameObject;
-		Scenes.Customer (CustomerSpot.x, CustomerSpot.y, 2);
-		Drag (plate, CustomerSpot);
+		Drag (plate, Scenes.CustomerPosition);
 		UnityHost.Frame ();
-		Assert.Equal (Scenes.PlatePosition (0), plate.transform.position);
+		Assert.Equal (Scenes.PlatePosition (3 * (wrong - 1)), plate.transform.position);
 		Assert.True (plate.activeSelf);
 		Assert.Same (dish, plate.transform.GetChild (0).gameObject);
 		Assert.True (dish);
-		Assert.Equal (1, Stock (1).CurrentCount);
+		Assert.Equal (1, Stock (wrong).CurrentCount);
 		Assert.True (OvenFree (0));
+		Assert.Same (customer, Customer ());
+		Assert.Equal (0, PlayerPrefs.GetInt (SharedPreferences.coinsCount));
 	}
 
 	[Fact]
@@ -242,5 +262,76 @@ public class KitchenTests : GameTest
 
 		TapSource (1);
 		Assert.Null (GameObject.Find ("KitchenWare/EmptyP1"));
+	}
+
+	static int Stars (int level)
+	{
+		return PlayerPrefs.GetInt (SharedPreferences.restaurantAndLevels [Restaurant, level]);
+	}
+
+	// One order's price (5) earns five missions of 1 (three stars at most) or one of 5 (one star,
+	// below the two stored).
+	[Theory]
+	[InlineData (1, 0, 3)]
+	[InlineData (5, 2, 2)]
+	public void TheClockRunsOutToTheWinPopupWhenTheMissionIsEarned (int mission, int storedStars, int stars)
+	{
+		OpenKitchen ();
+		MainGameController.mission = mission;
+		PlayerPrefs.SetInt (SharedPreferences.restaurantAndLevels [Restaurant, 0], storedStars);
+		PlayerPrefs.SetString ("UGTutorialEnabled", "false");
+		Drag (CookedPlate (Order (), 0), Scenes.CustomerPosition);
+		UnityHost.Run (GameData.timePerLevel - 14f);
+		Assert.InRange (MainGameController.gameTimer, 1, 2);
+		Assert.False (OnCanvas ("GameWinPopUp").activeSelf);
+		Assert.Equal (-1, Stars (1));
+
+		UnityHost.Run (2f);
+		Assert.Equal (0, MainGameController.gameTimer);
+		Assert.True (OnCanvas ("GameWinPopUp").activeSelf);
+		Assert.False (OnCanvas ("EndGamePopup").activeSelf);
+		Assert.Equal (stars, Stars (0));
+		Assert.Equal (0, Stars (1));
+		Assert.False (OnCanvas ("Kitchen_UG_Img").activeSelf);
+
+		Find<MainGameController> ("GameController").UpgradeClickedFromGameWin ();
+		Assert.False (OnCanvas ("GameWinPopUp").activeSelf);
+		Assert.True (OnCanvas ("UpgradeKitchenPopup").activeSelf);
+		Find<KitchenUpgradeController> ("KitchenUpgradeController").CrossButton ();
+		Assert.False (OnCanvas ("UpgradeKitchenPopup").activeSelf);
+		Assert.True (OnCanvas ("GameWinPopUp").activeSelf);
+	}
+
+	[Fact]
+	public void TheClockRunsOutToTheEndPopupShortOfTheMission ()
+	{
+		OpenKitchen ();
+		GameObject customer = Customer ();
+		UnityHost.Run (GameData.timePerLevel + 1f);
+		Assert.True (OnCanvas ("EndGamePopup").activeSelf);
+		Assert.False (OnCanvas ("GameWinPopUp").activeSelf);
+		Assert.Equal (0, Stars (0));
+		Assert.Equal (-1, Stars (1));
+		Assert.False (OnCanvas ("Kitchen_UG_Img").activeSelf);
+		Assert.Same (customer, Customer ());
+		Assert.Equal (0, MainGameController.gameTimer);
+
+		Find<MainGameController> ("GameController").UpgradeClickedFromEndGame ();
+		Assert.False (OnCanvas ("EndGamePopup").activeSelf);
+		Assert.True (OnCanvas ("UpgradeKitchenPopup").activeSelf);
+		Find<KitchenUpgradeController> ("KitchenUpgradeController").CrossButton ();
+		Assert.True (OnCanvas ("EndGamePopup").activeSelf);
+	}
+
+	[Fact]
+	public void TheLevelsEndStartsTheUpgradeTutorialWhenItIsEnabled ()
+	{
+		OpenKitchen ();
+		PlayerPrefs.SetString ("UGTutorialEnabled", "true");
+		UnityHost.Run (GameData.timePerLevel + 1f);
+		Assert.True (OnCanvas ("Kitchen_UG_Img").activeSelf);
+		UnityHost.Run (1.6f);
+		Assert.True (OnCanvas ("UpgradeKitchenPopup").activeSelf);
+		Assert.Equal ("true", PlayerPrefs.GetString ("kitchenUGTut"));
 	}
 }

@@ -16,6 +16,8 @@ public class KitchenTutorialTests : GameTest
 		MapController.selectedRestaurant = Restaurant;
 		LevelsController.selectedLevel = level;
 		LevelsController.isLevelSelectionScene = false;
+		MainGameController.gameTimer = GameData.timePerLevel;
+		MainGameController.mission = GameData.levelMissionsRequirement [level, 0];
 		Scenes.Start ("2-Pizza-Restaurant");
 		UnityHost.Frame ();
 		bake = Find<TutorialControllerBake> ("TutorialManager");
@@ -41,6 +43,7 @@ public class KitchenTutorialTests : GameTest
 		Assert.True (bake.isTutorialActive);
 		Assert.True (cook.isTutorialActive);
 		Assert.False (game.canCreateCustomers);
+		Assert.Null (GameObject.FindGameObjectWithTag ("customer"));
 		Assert.Equal (Above (Scenes.SourcePosition (1)), Arrow);
 
 		TapSource (1);

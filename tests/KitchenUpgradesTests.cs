@@ -17,17 +17,9 @@ public class KitchenUpgradesTests : GameTest
 		return Find<KitchenUpgradeController> ("KitchenUpgradeController");
 	}
 
-	// Level 0 of the restaurant, reached from level select as the player does; its tutorial is
-	// marked done so that it does not start.
 	static KitchenUpgradeController OpenKitchen (int restaurant)
 	{
-		PlayerPrefs.SetInt (SharedPreferences.tutorialCompleted [restaurant, 0], 1);
-		OpenUpgrades (restaurant, 0, 0);
-		LevelsController levels = Find<LevelsController> ("LevelsController");
-		levels.SelectedLevel (0);
-		levels.ConfirmStartButtonPressed ();
-		UnityHost.Frame ();
-		UnityHost.Frame ();
+		OpenLevelZero (restaurant);
 		return Find<KitchenUpgradeController> ("KitchenUpgradeController");
 	}
 
@@ -191,7 +183,7 @@ public class KitchenUpgradesTests : GameTest
 	}
 
 	[Fact]
-	public void InAKitchenAnUpgradeRefreshesCapsAndScoresAndCrossReopensTheEndOrWinPopup ()
+	public void InAKitchenAnUpgradeRefreshesCapsAndScores ()
 	{
 		KitchenUpgradeController upgrades = OpenKitchen (3);
 		Assert.Equal (1, MainGameController.mainIngredientsInfo [1].MaxCount);
@@ -200,19 +192,6 @@ public class KitchenUpgradesTests : GameTest
 		upgrades.UpgradeButton ();
 		Assert.Equal (2, MainGameController.mainIngredientsInfo [1].MaxCount);
 		Assert.Equal ("200", Find<Text> ("Canvas/Coins-Text").text);
-
-		OnCanvas ("UpgradeKitchenPopup").SetActive (true);
-		PlayerPrefs.SetInt ("UpgradeClicked", 0);
-		upgrades.CrossButton ();
-		Assert.False (OnCanvas ("UpgradeKitchenPopup").activeSelf);
-		Assert.True (OnCanvas ("EndGamePopup").activeSelf);
-		Assert.False (OnCanvas ("GameWinPopUp").activeSelf);
-
-		OnCanvas ("EndGamePopup").SetActive (false);
-		PlayerPrefs.SetInt ("UpgradeClicked", 1);
-		upgrades.CrossButton ();
-		Assert.True (OnCanvas ("GameWinPopUp").activeSelf);
-		Assert.False (OnCanvas ("EndGamePopup").activeSelf);
 	}
 
 	[Fact]

@@ -48,6 +48,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
+		public static int Min (int a, int b) { return Math.Min (a, b); }
 	}
 
 	public static class Random
