@@ -13,16 +13,16 @@ public static class GameData {
 
 	// [level, 0]: money to earn in that level.
 	public static readonly int[,] levelMissionsRequirement = new int[totalLevels, 1] {
+		{ 20 },
+		{ 30 },
+		{ 40 },
+		{ 50 },
+		{ 60 },
+		{ 70 },
+		{ 80 },
+		{ 90 },
 		{ 100 },
-		{ 150 },
-		{ 200 },
-		{ 250 },
-		{ 300 },
-		{ 350 },
-		{ 400 },
-		{ 450 },
-		{ 500 },
-		{ 600 }
+		{ 120 }
 	};
 
 	// [restaurant, 0 xp | 1 coins | 2 diamonds] needed to unlock it; restaurant 0 is free.

@@ -42,7 +42,7 @@ public class LevelsTests : GameTest
 		levels.SelectedLevel (0);
 		Assert.Equal (GameData.timePerLevel, MainGameController.gameTimer);
 		Assert.Equal (GameData.levelMissionsRequirement [0, 0], MainGameController.mission);
-		Assert.Equal ("You need to earn: $100\nTime: 2 minutes 30 seconds", LevelInfo ());
+		Assert.Equal ("You need to earn: $20\nTime: 2 minutes 30 seconds", LevelInfo ());
 		Assert.False (OnCanvas ("SelectLevel-Popup").activeSelf);
 		Assert.True (OnCanvas ("StartLevel-Popup").activeSelf);
 		Assert.True (OnCanvas ("UpgradeKitchenPopup").activeSelf);
@@ -89,7 +89,7 @@ public class LevelsTests : GameTest
 		levels.NextClicked ();
 		Assert.Equal (2, LevelsController.selectedLevel);
 		Assert.Equal (GameData.levelMissionsRequirement [2, 0], MainGameController.mission);
-		Assert.Equal ("You need to earn: $200\nTime: 2 minutes 30 seconds", LevelInfo ());
+		Assert.Equal ("You need to earn: $40\nTime: 2 minutes 30 seconds", LevelInfo ());
 	}
 
 	[Fact]
