@@ -640,10 +640,13 @@ public class KitchenUpgradeController : MonoBehaviour {
 		int managerLevel = PlayerPrefs.GetInt(SharedPreferences.individualRestaurantsXp[referenceItemID], 0);
 		int totalCoins = PlayerPrefs.GetInt(SharedPreferences.coinsCount, 0);
 
-		// The upgrade is marked unlocked only when the stored XP value is at least 150 and coins
-		// are at least 3000. Otherwise nothing is written.
+		// The upgrade is marked unlocked, for 3000 coins, only when the stored XP value is at least
+		// 150 and coins are at least 3000. Otherwise nothing is written.
 		if(managerLevel >= 150 && totalCoins >= 3000)
+		{
 			PlayerPrefs.SetInt(SharedPreferences.specialUpgrades[MapController.selectedRestaurant,referenceItemID], 1);
+			PlayerPrefs.SetInt(SharedPreferences.coinsCount, totalCoins - 3000);
+		}
     }
 
     private void ShowBuyCoinsPopup()

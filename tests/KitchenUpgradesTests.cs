@@ -164,7 +164,7 @@ public class KitchenUpgradesTests : GameTest
 	}
 
 	[Fact]
-	public void ASpecialUpgradeNeedsXpOf150AndCoinsOf3000 ()
+	public void ASpecialUpgradeNeedsXpOf150AndCosts3000Coins ()
 	{
 		KitchenUpgradeController upgrades = OpenUpgrades (1, coins: 3000, diamonds: 0);
 		string bought = SharedPreferences.specialUpgrades [1, 1];
@@ -177,9 +177,12 @@ public class KitchenUpgradesTests : GameTest
 		upgrades.SpecialUpgradesItemPurchased (2);
 		Assert.Equal (0, PlayerPrefs.GetInt (bought));
 
-		PlayerPrefs.SetInt (SharedPreferences.coinsCount, 3000);
+		Assert.Equal (2999, Coins ());
+
+		PlayerPrefs.SetInt (SharedPreferences.coinsCount, 3500);
 		upgrades.SpecialUpgradesItemPurchased (2);
 		Assert.Equal (1, PlayerPrefs.GetInt (bought));
+		Assert.Equal (500, Coins ());
 	}
 
 	[Fact]
