@@ -20,8 +20,8 @@ public class Leaderboard : MonoBehaviour {
 	// This function gets called when Authenticate completes
 	// Note that if the operation is successful, Social.localUser will contain data from the server. 
 	void ProcessAuthentication (bool success) {
-		// m_Leaderboard is assigned only on this path, so ShowUI and PostScore need a successful
-		// sign-in first.
+		// m_Leaderboard is assigned only on this path, so ShowUI loads scores and PostScore reports
+		// only after a successful sign-in.
 		if (success) {
 			Debug.Log ("Authenticated, checking scores...");
 			DoLeaderboard();
@@ -53,14 +53,19 @@ public class Leaderboard : MonoBehaviour {
 	// Shows the Game Center Leaderboard UI
 	public void ShowUI() {
 		Social.ShowLeaderboardUI(); 
-		m_Leaderboard.LoadScores( result => {
-			DidLoadLeaderboard( result );
-		});
+		if (m_Leaderboard != null)
+			m_Leaderboard.LoadScores( result => {
+				DidLoadLeaderboard( result );
+			});
 	}
 	
 	// Post a score to the leaderboard
 	public void PostScore( int score ) {
 		// m_Leaderboard is null here until authentication has succeeded.
+		if (m_Leaderboard == null) {
+			Debug.Log ("Failed to report score");
+			return;
+		}
 		Debug.Log ("Reporting score " + score + " on leaderboard " + m_Leaderboard.id);
 		Social.ReportScore( score, m_Leaderboard.id, success => {
 			Debug.Log(success ? "Reported score successfully" : "Failed to report score");

@@ -51,6 +51,12 @@ public class SettingsLeaderboardTests : GameTest
 	public void LeaderboardSignsInLoadsPostsAndShows ()
 	{
 		Leaderboard board = new GameObject ("Leaderboard").AddComponent<Leaderboard> ();
+		// Before sign-in the UI still opens and a score is not reported.
+		board.ShowUI ();
+		board.PostScore (5);
+		Assert.Contains ("Social: leaderboard UI shown", logs);
+		Assert.Contains ("Failed to report score", logs);
+		logs.Clear ();
 		UnityHost.Frame ();
 		Assert.Contains ("Authenticated, checking scores...", logs);
 		Assert.Contains (logs, l => l.StartsWith ("Received "));
