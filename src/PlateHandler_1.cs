@@ -142,7 +142,7 @@ public class PlateHandler_1 : MonoBehaviour
 
         // The drop is resolved in placeServingPlate, checked in order: bin, then cooked dish, then
         // raw dish.
-        if (Input.GetMouseButtonUp(0) || Input.touches.Length <1) {
+        if (Input.GetMouseButtonUp(0) || (Input.touches.Length <1 && !Input.GetMouseButton(0))) {
             //first we check if the ingredient Dish needs to be checked if it could be delivered
             if (plateDragged)
             {
@@ -162,6 +162,7 @@ public class PlateHandler_1 : MonoBehaviour
             // A distance of exactly zero does not count as a drop at the bin.
             if (distanceToBin > 0 && distanceToBin <= 1)
             {
+                bool wasInOven = !isMealOutOfOven;
                 GameObject dish = transform.GetChild(0).gameObject;
                 string ingredientID = dish.name;
                 Debug.Log("ingredientID: " + ingredientID);
@@ -222,7 +223,7 @@ public class PlateHandler_1 : MonoBehaviour
                     }
                 }
 
-                if (dishOvenSelected != null && this.transform.GetComponent<IngredientsCookHandler_1>().isDishBurned == true) //i.e. make the oven reusable if dish is burned AND is not moved out of the bounds.
+                if (dishOvenSelected != null && wasInOven) //i.e. make the oven reusable if the dish, cooked or burned, was still in it.
                 {
                     dishOvenSelected.transform.GetComponent<CookingWareHandler_1>().isCookingWareEmpty = true;
 

@@ -139,6 +139,15 @@ public class KitchenTests : GameTest
 		Drag (second, Scenes.OvenPosition (0));
 		Assert.Equal (Scenes.PlatePosition (1), second.transform.position);
 		Assert.False (second.GetComponent<IngredientsCookHandler_1> ().enabled);
+
+		// A mouse on a device with no touch screen drags the same way.
+		UnityHost.Mouse (second.transform.position.x, second.transform.position.y, true);
+		UnityHost.Frame ();
+		UnityHost.Mouse (Scenes.OvenPosition (1).x, Scenes.OvenPosition (1).y, true);
+		UnityHost.Frame ();
+		UnityHost.Mouse (Scenes.OvenPosition (1).x, Scenes.OvenPosition (1).y, false);
+		UnityHost.Frame ();
+		Assert.False (OvenFree (1));
 	}
 
 	[Fact]
@@ -182,6 +191,13 @@ public class KitchenTests : GameTest
 		Assert.False (plate.activeSelf);
 		Assert.True (OvenFree (0));
 		Assert.Equal (0, Stock (1).CurrentCount);
+
+		// Refilled and binned again, the plate leaves alone the oven that another plate now uses.
+		TapSource (1);
+		TapSource (2);
+		Drag (Plate ("2_1"), Scenes.OvenPosition (0));
+		Drag (plate, Scenes.BinPosition);
+		Assert.False (OvenFree (0));
 	}
 
 	[Fact]
@@ -237,6 +253,11 @@ public class KitchenTests : GameTest
 		Assert.True (plate.activeSelf);
 		Assert.Equal (Scenes.PlatePosition (3), plate.transform.position);
 		Assert.Equal (1, Stock (2).CurrentCount);
+
+		// A cooked dish binned straight from its oven frees the oven.
+		CookedPlate (1, 0);
+		Drag (Plate ("1_1"), Scenes.BinPosition);
+		Assert.True (OvenFree (0));
 	}
 
 	[Fact]

@@ -77,6 +77,15 @@ namespace UnityEngine
 			releasedThisFrame = true;
 		}
 
+		/// <summary>A mouse on a device with no touch screen: the pointer and button 0, never a touch.</summary>
+		public static void Mouse (float x, float y, bool held)
+		{
+			pointer = new Vector3 (x, y, 0);
+			pressedThisFrame = held && !pointerHeld;
+			releasedThisFrame = pointerHeld && !held;
+			pointerHeld = held;
+		}
+
 		private static void SetTouch (TouchPhase phase, float x, float y)
 		{
 			pointer = new Vector3 (x, y, 0);
