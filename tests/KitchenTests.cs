@@ -141,11 +141,12 @@ public class KitchenTests : GameTest
 		Assert.False (second.GetComponent<IngredientsCookHandler_1> ().enabled);
 
 		// A mouse on a device with no touch screen drags the same way.
+		Vector3 oven = Scenes.OvenPosition (1);
 		UnityHost.Mouse (second.transform.position.x, second.transform.position.y, true);
 		UnityHost.Frame ();
-		UnityHost.Mouse (Scenes.OvenPosition (1).x, Scenes.OvenPosition (1).y, true);
+		UnityHost.Mouse (oven.x, oven.y, true);
 		UnityHost.Frame ();
-		UnityHost.Mouse (Scenes.OvenPosition (1).x, Scenes.OvenPosition (1).y, false);
+		UnityHost.Mouse (oven.x, oven.y, false);
 		UnityHost.Frame ();
 		Assert.False (OvenFree (1));
 	}

@@ -1,7 +1,7 @@
 // The host's part, which the Unity engine plays in a real build (not Unity API): it keeps the
 // scene's objects, runs frames (Start before a script's first Update, Update, coroutines, then the
-// end-of-frame destroys and scene load), keeps the clock, feeds touch and key input, and builds
-// scenes through a loader hook that the example supplies.
+// end-of-frame destroys and scene load), keeps the clock, feeds touch, mouse and key input, and
+// builds scenes through a loader hook that the example supplies.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
