@@ -248,7 +248,7 @@ public class TutorialControllerCook : MonoBehaviour
         // "GUI/Restaurant-2/Tutorial/Cook/tutorialDescription3". If the asset is missing,
         // Resources.Load returns null and the sprite is cleared.
         descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Cook/tutorialDescription" + stepId;
-        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load<Sprite>(descriptionImagePath);
+        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
         tutorialArrow.transform.position = position;
     }
 
@@ -271,7 +271,7 @@ public class TutorialControllerCook : MonoBehaviour
         position = new Vector3(sideOrder.transform.position.x, sideOrder.transform.position.y + 2, tutorialArrow.transform.position.z);
 
         descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Cook/tutorialDescription" + stepId;
-        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load<Sprite>(descriptionImagePath);
+        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
         tutorialArrow.transform.position = position;
         // This runner also places the description 2 units above the pointer, while the basic
         // runner leaves it where it was.
@@ -439,10 +439,10 @@ public class TutorialControllerCook : MonoBehaviour
         {
             descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Cook/tutorialDescription4_2";
         }
-        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load<Sprite>(descriptionImagePath);
+        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
         tutorialArrow.transform.position = new Vector3(trash.transform.position.x, trash.transform.position.y + 2, tutorialArrow.transform.position.z);
         // The description sits 0.3 right of and 2.5 above the pointer.
-        tutorialArrow.transform.GetChild(1).transform.position = new Vector3(tutorialArrow.transform.GetChild(0).transform.position.x + (0.3f), tutorialArrow.transform.GetChild(0).transform.position.y + 2.5f, tutorialArrow.transform.GetChild(0).transform.position.z);
+        tutorialArrow.transform.GetChild(1).transform.position = new Vector3(tutorialArrow.transform.GetChild(0).transform.position.x + 0.3f, tutorialArrow.transform.GetChild(0).transform.position.y + 2.5f, tutorialArrow.transform.GetChild(0).transform.position.z);
 
         // Pins the counter at 4 whatever step was reached.
         stepID = 4;
@@ -458,7 +458,7 @@ public class TutorialControllerCook : MonoBehaviour
         // The pointer is hidden and only the description shows, placed 2 units to the right of
         // KitchenWare/1_1.
         tutorialArrow.transform.GetChild(0).gameObject.SetActive(false);
-        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load<Sprite>(descriptionImagePath);
+        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
         tutorialArrow.transform.position = new Vector3(customer.transform.position.x + 2, customer.transform.position.y, tutorialArrow.transform.position.z);
 		StartCoroutine (TutorialFinished(0.5f));
     }
@@ -471,7 +471,7 @@ public class TutorialControllerCook : MonoBehaviour
         // Uses the current stepID to choose the description image.
         string descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Cook/tutorialDescription" + stepID;
         tutorialArrow.transform.GetChild(0).gameObject.SetActive(false);
-        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = (Sprite)Resources.Load<Sprite>(descriptionImagePath);
+        tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
         tutorialArrow.transform.position = new Vector3(sideOrderDish.transform.position.x, sideOrderDish.transform.position.y + 2, tutorialArrow.transform.position.z);
         StartCoroutine(TutorialFinished(0.5f));
     }
