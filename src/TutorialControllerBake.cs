@@ -574,13 +574,13 @@ public class TutorialControllerBake : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(delay);
 
-		GameObject customer = GameObject.Find("KitchenWare/1_1");
+		GameObject plate = GameObject.Find("KitchenWare/1_1");
 		string descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Bake/" + "tutorialDescription" + stepID;
 		// Child 0 is hidden so only the tip picture shows for the last tip.
 		tutorialArrow.transform.GetChild(0).gameObject.SetActive(false);
 		tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
 		// The tip is placed 2 units to the right of KitchenWare/1_1, at the same height.
-		tutorialArrow.transform.position = new Vector3(customer.transform.position.x + 2.0f, customer.transform.position.y, tutorialArrow.transform.position.z);
+		tutorialArrow.transform.position = new Vector3(plate.transform.position.x + 2.0f, plate.transform.position.y, tutorialArrow.transform.position.z);
 		
 		StartCoroutine(TutorialFinished(0.5f));
 	}

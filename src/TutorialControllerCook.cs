@@ -125,10 +125,10 @@ public class TutorialControllerCook : MonoBehaviour
         {
             // Every MonoBehaviour on the object is toggled, not only input handlers. A null array
             // entry throws.
-            MonoBehaviour[] compIndexer = allTouchableObjects[i].GetComponents<MonoBehaviour>();
-            for (int j = 0; j < compIndexer.Length; j++)
+            MonoBehaviour[] components = allTouchableObjects[i].GetComponents<MonoBehaviour>();
+            for (int j = 0; j < components.Length; j++)
             {
-                compIndexer[j].enabled = stateValue;
+                components[j].enabled = stateValue;
             }
         }
     }
@@ -453,13 +453,13 @@ public class TutorialControllerCook : MonoBehaviour
     IEnumerator ChangeBasicTutorialFinishingStep(float delay)
     {
         yield return new WaitForSeconds(delay);
-        GameObject customer = GameObject.Find("KitchenWare/1_1");
+        GameObject plate = GameObject.Find("KitchenWare/1_1");
         string descriptionImagePath = "GUI/Restaurant-" + MapController.selectedRestaurant + "/Tutorial/Cook/tutorialDescription5";
         // The pointer is hidden and only the description shows, placed 2 units to the right of
         // KitchenWare/1_1.
         tutorialArrow.transform.GetChild(0).gameObject.SetActive(false);
         tutorialArrow.transform.GetChild(1).transform.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(descriptionImagePath);
-        tutorialArrow.transform.position = new Vector3(customer.transform.position.x + 2, customer.transform.position.y, tutorialArrow.transform.position.z);
+        tutorialArrow.transform.position = new Vector3(plate.transform.position.x + 2, plate.transform.position.y, tutorialArrow.transform.position.z);
 		StartCoroutine (TutorialFinished(0.5f));
     }
 
