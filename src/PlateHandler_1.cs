@@ -261,14 +261,12 @@ public class PlateHandler_1 : MonoBehaviour
                     this.gameObject.tag = initialTag;
                     AudioController.Instance.StopEffect(dishOvenSelected.GetComponent<AudioSource>());
                     //delivery based on the ingredeitnManagement
-                    List<int> deliveryItemsContent = new List<int>();
-                    // The customer receives the field's own list, not a copy. Update clears it
-                    // once the order is judged correct.
-                    deliveryItemsContent = this.deliveryItemsContent;
                     servedCustomer = currentCustomer;
                     // The result arrives later through the customer's flags and is handled in
                     // Update.
                     checkServeStatus = true;
+                    // The customer receives the field's own list, not a copy. Update clears it
+                    // once the order is judged correct.
                     currentCustomer.GetComponent<CustomerController>().receiveOrder(deliveryItemsContent);
 
 
@@ -324,12 +322,10 @@ public class PlateHandler_1 : MonoBehaviour
                                     }
                                 } else if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Dressing) {
                                     if (tutIndex == 11) {
-                                        tutIndex = tutorialManager.GetComponent<TutorialControllerBake>().stepID;
                                         tutIndex = 6;
                                         tutorialManager.GetComponent<TutorialControllerBake>().stepID = tutIndex;
                                         tutorialManager.GetComponent<TutorialControllerBake>().RunBasicTutorialWithStepID(tutIndex);
                                     } else {
-                                        tutIndex = tutorialManager.GetComponent<TutorialControllerBake>().stepID;
                                         tutIndex = 16;
                                         tutorialManager.GetComponent<TutorialControllerBake>().stepID = tutIndex;
                                         tutorialManager.GetComponent<TutorialControllerBake>().RunBasicTutorialWithStepID(tutIndex);
@@ -364,7 +360,6 @@ public class PlateHandler_1 : MonoBehaviour
                                         tutorialManager.GetComponent<TutorialControllerBake>().PropogateToNextStep();
                                         tutorialManager.GetComponent<TutorialControllerBake>().FinishTutorialSteps();
                                     } else if (tutorialManager.GetComponent<TutorialControllerBake>().tutorialType == TutorialControllerBake.TutorialType.Tut_Dressing) {
-                                        tutIndex = tutorialManager.GetComponent<TutorialControllerBake>().stepID;
                                         tutIndex = tutIndex + 3;
                                         tutorialManager.GetComponent<TutorialControllerBake>().stepID = tutIndex;
                                         tutorialManager.GetComponent<TutorialControllerBake>().RunBasicTutorialWithStepID(tutIndex);
@@ -492,7 +487,7 @@ public class PlateHandler_1 : MonoBehaviour
         _Pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // z is pinned to -0.5 whatever the screen depth; x and y follow the pointer.
         _Pos = new Vector3(_Pos.x, _Pos.y, -0.5f); //-0.5f added for 3d game
-        this.transform.position = _Pos + new Vector3(0, 0f, 0f);
+        this.transform.position = _Pos;
 
     }
 }
